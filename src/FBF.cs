@@ -397,7 +397,7 @@ public class FBF : MonoBehaviour {
 		} else
 		if ((New_ResultLogger.gFBLoginStatus == 4 && gFBPostStatus <= 1 && !File.Exists(lDataPath)) // Working
 			|| gFBDisplayMsgBox == true) { // Setting true
-					
+			MouseUp();
 		}
 		
 		if (lTimeElapsed > 0) lTimeElapsed = 0;

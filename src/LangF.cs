@@ -1,0 +1,5 @@
+public class LangF {
+
+	public static string gFBAppID = string.Empty;
+	public static string gAndroidInAppRSA = string.Empty;
+}
