@@ -76,7 +76,7 @@ public class InAppF : MonoBehaviour {
 		if (New_ResultLogger.gInAppStatus == 2) {
 			lInitInterval += lTimeElapsed;
 			
-			if (lInitInterval >= 30000*1) { // 30 sec
+			if (lInitInterval >= 30000) { // 30 sec
 				New_ResultLogger.gInAppStatus = -1;
 				New_ResultLogger.gInAppError = 5;
 			}
