@@ -424,7 +424,7 @@ public class FBF : MonoBehaviour {
 		//####
 		//#### Facebook - Press Message
 		//####	    
-	    if (!isPress && lButtonUp == true && lPressPos.x != -100 && lPressPos.x != -100) {
+	    if (!isPress && lButtonUp == true && lPressPos.x != -100 && lPressPos.y != -100) {
 			New_ResultLogger.gFBLoginStatus = 0;
 						  
 		    isPress = true;
