@@ -370,12 +370,7 @@ public class FBF : MonoBehaviour {
 			
 			FacebookAndroid.logout();	
 		
-			if (New_ResultLogger.gFBLoginStatus == 4 && gFBPostStatus == 2) {
-				New_ResultLogger.gFBLoginStatus = -1;
-			} 
-			else {
-				New_ResultLogger.gFBLoginStatus = -1;
-			}
+			New_ResultLogger.gFBLoginStatus = -1;
 			Debug.Log("FBTimeoutLogout="+New_ResultLogger.gFBLoginStatus);	
 		}		
 	}
