@@ -193,11 +193,11 @@ public class InAppF : MonoBehaviour {
 			gWP8ReceiptNo = lReceipt;
 
 			New_ResultLogger.gInAppStatus = 5;
-		} else { 
+		} else 
 		if (error != null) {
 			New_ResultLogger.gInAppError = 4;
 			New_ResultLogger.gInAppStatus = -1;
-		}}
+		}
 	}
 
 	//####
