@@ -338,16 +338,16 @@ public class FBF : MonoBehaviour {
 				}
 			
 				lCount = 0;
-				for (int i2 = 1; i2 < lFid.Length; i2++) {
-					if (lInst[i2] == "True") lCount++;
+				for (int i = 1; i < lFid.Length; i++) {
+					if (lInst[i] == "True") lCount++;
 				}
 
 				gFBFriendID = new string[lCount + 1];
 				k = 0;
-				for (int i3 = 1; i3 < lFid.Length; i3++) {
-					if (lInst[i3] == "True") {
+				for (int i = 1; i < lFid.Length; i++) {
+					if (lInst[i] == "True") {
 						k++;
-						gFBFriendID[k] = lFid[i3];
+						gFBFriendID[k] = lFid[i];
 						Debug.Log("OK"+gFBFriendID[k]);
 					}
 				}
