@@ -262,18 +262,18 @@ public class FBF : MonoBehaviour {
 
 			New_ResultLogger.logObject(result);
 			
-			string lItemNo = string.Empty;
+			string lKey = string.Empty;
 			while (PubF.inStr(New_ResultLogger.gRLStr, "~") > 0) {
 				PubF.gGDArr = PubF.getData(New_ResultLogger.gRLStr, "~");
 				New_ResultLogger.gRLStr = PubF.gGDArr[1];
-				lItemNo = PubF.gGDArr[0];
+				lKey = PubF.gGDArr[0];
 
-				if (lItemNo == "id") {
+				if (lKey == "id") {
 					PubF.gGDArr = PubF.getData(New_ResultLogger.gRLStr, "~");
 					New_ResultLogger.gRLStr = PubF.gGDArr[1];
 					gFBMeID = PubF.gGDArr[0];
 				} else
-				if (lItemNo == "name") {
+				if (lKey == "name") {
 					PubF.gGDArr = PubF.getData(New_ResultLogger.gRLStr, "~");
 					New_ResultLogger.gRLStr = PubF.gGDArr[1];
 					gFBMeName = PubF.gGDArr[0];
@@ -313,7 +313,7 @@ public class FBF : MonoBehaviour {
 				string[] lFid = new string[New_ResultLogger.gRLCount + 1];
 				string[] lInst = new string[New_ResultLogger.gRLCount + 1];
 			
-				string lItemNo = string.Empty; 			
+				string lKey = string.Empty; 			
 
 				long k = 0;
 
@@ -322,15 +322,15 @@ public class FBF : MonoBehaviour {
 				while (PubF.inStr(New_ResultLogger.gRLStr, "~") > 0) {
 					PubF.gGDArr = PubF.getData(New_ResultLogger.gRLStr, "~");
 					New_ResultLogger.gRLStr = PubF.gGDArr[1];
-					lItemNo = PubF.gGDArr[0];
+					lKey = PubF.gGDArr[0];
 
-					if (lItemNo == "id") {
+					if (lKey == "id") {
 						lCount++;
 						PubF.gGDArr = PubF.getData(New_ResultLogger.gRLStr, "~");
 						New_ResultLogger.gRLStr = PubF.gGDArr[1];
 						lFid[lCount] = PubF.gGDArr[0];
 					} else
-					if (lItemNo == "installed") {
+					if (lKey == "installed") {
 						PubF.gGDArr = PubF.getData(New_ResultLogger.gRLStr, "~");
 						New_ResultLogger.gRLStr = PubF.gGDArr[1];
 						lInst[lCount] = PubF.gGDArr[0];
