@@ -181,7 +181,7 @@ public class FBF : MonoBehaviour {
 			if (gFBType == 4) {
 			
 				if (gFBCapScrStatus == 0) {
-					lDataPath = (Application.persistentDataPath)+"/TempScrShot.png"; 			
+					lDataPath = Application.persistentDataPath+"/TempScrShot.png"; 			
 					if (File.Exists(lDataPath) == true) File.Delete(lDataPath);				
 					Application.CaptureScreenshot("TempScrShot.png");
 					gFBCapScrStatus = 1;
