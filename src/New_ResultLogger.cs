@@ -47,12 +47,12 @@ public class New_ResultLogger : MonoBehaviour {
 	}
 
 	static void logItem(object lItem) {
-		if (lItem is IList) {
-			gRLCount += ((IList)lItem).Count;
-			foreach (object lEntry in (IList)lItem) logItem(lEntry);
+		if (lItem is IList lList) {
+			gRLCount += lList.Count;
+			foreach (object lEntry in lList) logItem(lEntry);
 		} else
-		if (lItem is IDictionary) {
-			foreach (DictionaryEntry lEntry in (IDictionary)lItem) {
+		if (lItem is IDictionary lDictionary) {
+			foreach (DictionaryEntry lEntry in lDictionary) {
 				if (lEntry.Value is IList || lEntry.Value is IDictionary) logItem(lEntry.Value);
 				else gRLStr += lEntry.Key + "~" + lEntry.Value + "~";
 			}
