@@ -91,7 +91,7 @@ public class Host {
 		return lDone ? 0 : 1;
 	}
 
-	static bool LoginUntilDone(Host lHost, int lType, bool lLogin) {
+	public static bool LoginUntilDone(Host lHost, int lType, bool lLogin) {
 		FBF.FacebookLogin(lType, false, lLogin);
 		return lHost.RunUntil(() => New_ResultLogger.gFBLoginStatus <= 0);
 	}

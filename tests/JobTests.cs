@@ -105,8 +105,7 @@ public class JobTests {
 	//#### Facebook
 	//####
 	static void RunLogin(int lType, bool lLogin) {
-		FBF.FacebookLogin(lType, false, lLogin);
-		Assert.True(gHost.RunUntil(() => New_ResultLogger.gFBLoginStatus <= 0));
+		Assert.True(Host.LoginUntilDone(gHost, lType, lLogin));
 	}
 
 	[Fact]
